@@ -956,12 +956,12 @@ namespace Grid
             if (StateMiddle)
             {
                 StateMiddle = false;
-                LabelMiddle.Text = "启用中键点击触发轮盘";
+                LabelMiddle.Text = "启用中键点击触发方框";
             }
             else
             {
                 StateMiddle = true;
-                LabelMiddle.Text = "禁用中键点击触发轮盘";
+                LabelMiddle.Text = "禁用中键点击触发方框";
             }
             Tool.WriteContentValue("mouse+.exe", "StateMiddle", StateMiddle.ToString(), FormMain.PathProfile);
         }

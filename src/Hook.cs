@@ -78,10 +78,10 @@ namespace Grid
         public static bool UnInstallKeyboardHook()
         {
             bool bResult = true;
-            if (m_pKeyboardHook != IntPtr.Zero)
+            if (KeyboardHookCode != IntPtr.Zero)
             {
-                bResult = (API.UnhookWindowsHookEx(m_pKeyboardHook)) && bResult;
-                m_pKeyboardHook = IntPtr.Zero;
+                bResult = (API.UnhookWindowsHookEx(KeyboardHookCode)) && bResult;
+                KeyboardHookCode = IntPtr.Zero;
             }
             return bResult;
         }
@@ -298,7 +298,7 @@ namespace Grid
                     #endregion
                 }
             }
-            return API.CallNextHookEx(m_pKeyboardHook, nCode, wParam, lParam);
+            return API.CallNextHookEx(KeyboardHookCode, nCode, wParam, lParam);
         }
     }
 }
