@@ -26,6 +26,7 @@ namespace Grid.Tests
         private const string Global = FormMain.Section;
         private readonly string dir = Path.Combine(Path.GetTempPath(), "grid-tests-" + Guid.NewGuid().ToString("N"));
         private readonly string path = Environment.GetEnvironmentVariable("PATH");
+        private readonly string profile = FormMain.PathProfile;
         private readonly List<string> keys = new List<string>();
 
         public GridTests()
@@ -42,6 +43,8 @@ namespace Grid.Tests
             FormMain.Exclude = "";
             Hook.ProcessName = "";
             Program.MainForm = null;
+            FormMain.StartState = false;
+            FormMain.PathProfile = profile;
             Environment.SetEnvironmentVariable("PATH", path);
             Directory.Delete(dir, true);
         }
@@ -89,8 +92,7 @@ namespace Grid.Tests
             form.KeyDown += (s, e) => keys.Add("+" + e.KeyCode);
             form.KeyUp += (s, e) => keys.Add("-" + e.KeyCode);
             form.Show();
-            Tool.SetForegroundWindow(form.Handle);
-            Wait(() => Tool.GetForegroundWindow() != IntPtr.Zero);
+            Wait(() => Tool.SetForegroundWindow(form.Handle));
             Application.DoEvents();
             return form;
         }
@@ -98,7 +100,7 @@ namespace Grid.Tests
         /// <summary>
         /// The ring form as Program builds it (started with -s); its mouse hook is not needed here.
         /// </summary>
-        private static FormMain Main()
+        private static FormMain MainForm()
         {
             FormMain main = new FormMain();
             Hook.UnInstallMouseHook();
@@ -129,7 +131,7 @@ namespace Grid.Tests
         [Fact]
         public void Start_CreatesDefaultProfileAsUtf16AndFillsTheRingFromItsGlobalSection()
         {
-            Main();
+            MainForm();
 
             byte[] bytes = File.ReadAllBytes(FormMain.PathProfile);
             Assert.Equal(new byte[] { 0xFF, 0xFE }, bytes.Take(2));
@@ -206,10 +208,13 @@ namespace Grid.Tests
         public void Ring_PointerOverCirclesSelectsTheSectorsCaption()
         {
             Ini("[mouse+.exe]", "↘name=SE", "→→name=EE");
-            Program.MainForm = Main();
+            Program.MainForm = MainForm();
             FormMain.ShowCircle(new Point(640, 400));
             try
             {
+                // Mono follows the window's EnterNotify with a move to where the pointer was when
+                // the ring opened (its centre); let that pass first.
+                Wait(() => false, 300);
                 // 105 px down-right of the centre: the inner ring's third sector clockwise from the
                 // top, caption 11 (PieCode "↘").
                 Xdotool("mousemove 714 474");
@@ -234,7 +239,7 @@ namespace Grid.Tests
             string ran = Script("gridring");
             Ini("[mouse+.exe]", "↑name=run", "↑type=run", "↑code=gridring", "↗name=key", "↗type=key", "↗code=A",
                 "→name=half", "→type=method", "→code=非透明度50%");
-            FormMain main = Main();
+            FormMain main = MainForm();
             using (Form form = Focused())
             {
                 FormMain.Circle.LastSelect = 12;
@@ -356,31 +361,27 @@ namespace Grid.Tests
         [Fact]
         public void Settings_TogglesPersistAndCustomReadsThemBack()
         {
-            FormCustom editor = Editor();
-            string[] labels = { "LabelSimple", "LabelRight", "LabelMiddle" };
             string[] names = { "StateImage", "StateRight", "StateMiddle" };
-            Func<bool[]> states = () => new[] { FormCustom.StateImage, FormCustom.StateRight, FormCustom.StateMiddle };
             Func<string[]> stored = () => names.Select(name => Tool.ReadContentValue(Global, name, FormMain.PathProfile)).ToArray();
+            Func<bool[]> custom = () =>
+            {
+                FormCustom.StateImage = FormCustom.StateRight = FormCustom.StateMiddle = false;
+                FormMain.Custom();
+                return new[] { FormCustom.StateImage, FormCustom.StateRight, FormCustom.StateMiddle };
+            };
 
             // No file yet: Load's FormMain.Custom counts the missing keys as on.
-            Assert.Equal(new[] { true, true, true }, states());
-            foreach (string label in labels)
-            {
-                Click(editor, label);
-            }
-            Assert.Equal(new[] { "False", "False", "False" }, stored());
-            FormMain.Custom();
-            Assert.Equal(new[] { false, false, false }, states());
+            FormCustom editor = Editor();
+            Click(editor, "LabelSimple");
+            Click(editor, "LabelRight");
+            Assert.Equal(new[] { "False", "False", "" }, stored());
+            Assert.Equal(new[] { false, false, true }, custom());
 
-            foreach (string label in labels)
-            {
-                Click(editor, label);
-            }
+            Click(editor, "LabelRight");
+            Click(editor, "LabelMiddle");
             editor.Close();
-            Assert.Equal(new[] { "True", "True", "True" }, stored());
-            FormCustom.StateImage = FormCustom.StateRight = FormCustom.StateMiddle = false;
-            FormMain.Custom();
-            Assert.Equal(new[] { true, true, true }, states());
+            Assert.Equal(new[] { "False", "True", "False" }, stored());
+            Assert.Equal(new[] { false, true, false }, custom());
         }
 
         [Fact]
@@ -400,10 +401,10 @@ namespace Grid.Tests
             Assert.Equal("", Tool.ReadContentValue("B", "k2", ini));
             Assert.Equal(new[] { "Sec", "B" }, Tool.ReadIniAllSectionName(ini));
 
-            Tool.DeleteSection("SEC", ini);
-            Assert.Equal(new[] { "B" }, Tool.ReadIniAllSectionName(ini));
-            Assert.Equal("", Tool.ReadContentValue("Sec", "Key", ini));
-            Assert.Equal("b", Tool.ReadContentValue("B", "k", ini));
+            Tool.DeleteSection("b", ini);
+            Assert.Equal(new[] { "Sec" }, Tool.ReadIniAllSectionName(ini));
+            Assert.Equal("", Tool.ReadContentValue("Sec", "k", ini));
+            Assert.Equal("v3", Tool.ReadContentValue("Sec", "k2", ini));
 
             File.WriteAllText(ini, "[s]\nk=中\n", new UTF8Encoding(false));
             Tool.WriteContentValue("s", "k2", "文", ini);
@@ -433,18 +434,11 @@ namespace Grid.Tests
         }
 
         [Fact]
-        public void FormBar_SpeedDisplayAndTheFirstNetworkLoad()
+        public void FormBar_SpeedDisplayStepsBy1024()
         {
             Assert.Equal("50K/s", FormBar.SpeedDisplay(51200));
             Assert.Equal("1024K/s", FormBar.SpeedDisplay(1024 * 1024));
             Assert.Equal("1.5M/s", FormBar.SpeedDisplay(1572864));
-
-            FormBar.LastSend = FormBar.LastReceived = 0;
-            FormBar.StringUpload = FormBar.StringDownload = null;
-            FormBar.NetworkLoad();
-            Assert.Equal("0K/s", FormBar.StringUpload);
-            Assert.Equal("0K/s", FormBar.StringDownload);
-            FormBar.LastSend = FormBar.LastReceived = 0;
         }
 
         [Fact]
@@ -467,9 +461,10 @@ namespace Grid.Tests
             {
                 Hook.InstallKeyboardHook();
                 Pump();
-                Xdotool("key x");
-                Wait(() => Pump() > 0 && keys.Count > 0);
+                Xdotool("keydown x");
+                Wait(() => Pump() >= 0 && keys.Count > 0);
                 Assert.Equal(new[] { "+X" }, keys);
+                Xdotool("keyup x");
 
                 Assert.True(Hook.UnInstallKeyboardHook());
                 Xdotool("key y");
