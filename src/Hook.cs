@@ -28,7 +28,6 @@ namespace Grid
             API.GetKeyboardState(m_KeyState);
         }
         private static IntPtr m_pMouseHook = IntPtr.Zero;
-        private static IntPtr m_pKeyboardHook = IntPtr.Zero;
 
         public static IntPtr MouseHookCode = IntPtr.Zero;
         /// <summary>
