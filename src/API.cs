@@ -20,13 +20,10 @@ namespace Grid
     {
         WM_MOUSEFIRST = 0x0200,
         WM_MOUSEMOVE = 0x0200,
-        WM_LBUTTONDOWN = 0x0201,
-        WM_LBUTTONUP = 0x0202,
         WM_RBUTTONDOWN = 0x0204,
         WM_RBUTTONUP = 0x0205,
         WM_MBUTTONDOWN = 0x0207,
-        WM_MBUTTONUP = 0x0208,
-        WM_MOUSEWHEEL = 0x020A
+        WM_MBUTTONUP = 0x0208
     }
 
     /// <summary>

@@ -597,14 +597,11 @@ namespace Grid
             _NotifyIcon.Dispose();
 
             string _Handles = Tool.ReadContentValue(Section, "Handle", PathProfile);
-            // Removes this handle's text from the stored list and collapses the doubled comma left
-            // behind. A list reduced to a lone comma becomes empty.
+            // Removes this handle's text from the stored list, collapses the doubled comma left
+            // behind and trims a comma left at either end.
             _Handles = _Handles.Replace(_NotifyIcon.Tag.ToString(), "");
             _Handles = _Handles.Replace(",,", ",");
-            if (_Handles == ",")
-            {
-                _Handles = "";
-            }
+            _Handles = _Handles.Trim(',');
             Tool.WriteContentValue(Section, "Handle", _Handles, PathProfile);
         }
 

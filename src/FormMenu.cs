@@ -29,12 +29,12 @@ namespace Grid
             {
                 UserMenu userMenu = new UserMenu(name + "：最多五个字");
                 // With TabStop off, the entries are skipped by Tab focus navigation.
-                userMenu.EventItem += Parent_EventItem; userMenu.TabStop = false;
+                userMenu.EventItem += Parent_EventItem; userMenu.TabStop = false; userMenu.GotFocus += Parent_GotFocus;
                 this.FlowParent.Controls.Add(userMenu);
             }
             KeyUp += FormMain_KeyUp; Load += FormMain_Load;
             PanelSlide.MouseDown += SlideParent_MouseDown; PanelSlide.MouseMove += SlideParent_MouseMove; PanelSlide.MouseLeave += SlideParent_MouseLeave;
-            FlowParent.MouseWheel += PanelParent_MouseWheel;
+            FlowParent.MouseWheel += PanelParent_MouseWheel; FlowParent.Resize += PanelParent_Resize;
         }
         //滑块：尺寸
         private void PanelParent_Resize(object sender, EventArgs e) { SlideSize(); SlideSite(); }

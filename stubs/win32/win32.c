@@ -291,6 +291,8 @@ EXPORT int ShowWindow(uintptr_t h, int cmd)
             }
             XMoveResizeWindow(D, t, 0, 0, DisplayWidth(D, DefaultScreen(D)), DisplayHeight(D, DefaultScreen(D)));
             XMapWindow(D, t);
+            XRaiseWindow(D, t); /* shown maximized and activated */
+            XSetInputFocus(D, t, RevertToPointerRoot, CurrentTime);
             wi->iconic = 0;
             break;
         }
@@ -555,8 +557,7 @@ EXPORT int EnableWindow(uintptr_t h, int enable)
 {
     int was = 0;
     if (!lock()) { unlock(); return 0; }
-    Window t = toplevel(h);
-    WinInfo *wi = t ? info(t) : NULL;
+    WinInfo *wi = toplevel(h) ? info((Window)h) : NULL; /* the flag stays on the window given */
     if (wi) { was = wi->disabled; wi->disabled = !enable; }
     unlock();
     return was;
@@ -678,18 +679,10 @@ static int key_down(const char km[32], KeySym ks)
     return kc && (km[kc >> 3] >> (kc & 7) & 1);
 }
 
-/* Current state of every VK: 0x80 down, 0x01 toggled. */
-static void key_states(uint8_t st[256])
+/* State of every VK from a keymap, button and lock masks: 0x80 down, 0x01 toggled. */
+static void fill_states(uint8_t st[256], const char km[32], unsigned m, unsigned leds)
 {
-    char km[32];
-    Window r, c;
-    int rx, ry, wx, wy;
-    unsigned m = 0;
-    XKeyboardState ks;
     memset(st, 0, 256);
-    XQueryKeymap(D, km);
-    XQueryPointer(D, R, &r, &c, &rx, &ry, &wx, &wy, &m);
-    XGetKeyboardControl(D, &ks);
     for (int vk = 1; vk < 256; vk++) {
         KeySym s = vk_to_keysym(vk);
         if (s != NoSymbol && key_down(km, s)) st[vk] = 0x80;
@@ -700,14 +693,32 @@ static void key_states(uint8_t st[256])
     if (key_down(km, XK_Shift_R)) st[0x10] = 0x80;
     if (key_down(km, XK_Control_R)) st[0x11] = 0x80;
     if (key_down(km, XK_Alt_R)) st[0x12] = 0x80;
-    if ((m & LockMask) || (ks.led_mask & 1)) st[0x14] |= 1;
-    if (ks.led_mask & 2) st[0x90] |= 1;
-    if (ks.led_mask & 4) st[0x91] |= 1;
+    if ((m & LockMask) || (leds & 1)) st[0x14] |= 1;
+    if (leds & 2) st[0x90] |= 1;
+    if (leds & 4) st[0x91] |= 1;
 }
+
+/* Current state of every VK. */
+static void key_states(uint8_t st[256])
+{
+    char km[32];
+    Window r, c;
+    int rx, ry, wx, wy;
+    unsigned m = 0;
+    XKeyboardState ks;
+    XQueryKeymap(D, km);
+    XQueryPointer(D, R, &r, &c, &rx, &ry, &wx, &wy, &m);
+    XGetKeyboardControl(D, &ks);
+    fill_states(st, km, m, (unsigned)ks.led_mask);
+}
+
+/* While Pump feeds the hooks: the key state as of the event being delivered. */
+static __thread const uint8_t *event_states;
 
 EXPORT int GetKeyboardState(uint8_t *st)
 {
     if (!st) return 0;
+    if (event_states) { memcpy(st, event_states, 256); return 1; }
     if (!lock()) { unlock(); return 0; }
     key_states(st);
     unlock();
@@ -717,9 +728,9 @@ EXPORT int GetKeyboardState(uint8_t *st)
 EXPORT int16_t GetKeyState(int vk)
 {
     uint8_t st[256];
-    if (!lock()) { unlock(); return 0; }
-    key_states(st);
-    unlock();
+    if (event_states) memcpy(st, event_states, 256);
+    else if (!lock()) { unlock(); return 0; }
+    else { key_states(st); unlock(); }
     vk &= 0xff;
     return (int16_t)((st[vk] & 0x80 ? 0xFF80 : 0) | (st[vk] & 1));
 }
@@ -900,10 +911,19 @@ typedef struct {
     int type; /* 13 keyboard, 14 mouse */
     intptr_t msg;
     union { MSLLHOOKSTRUCT m; KBDLLHOOKSTRUCT k; } u;
+    uint8_t st[256]; /* key state as of this event */
 } Msg;
 
 static int xtest_dev[8], nxtest;
 static char held[256]; /* keycodes down, from raw events */
+static unsigned held_buttons, held_leds; /* button mask and lock LEDs, from raw events */
+
+static void held_states(uint8_t st[256])
+{
+    char km[32] = {0};
+    for (int k = 8; k < 256; k++) if (held[k]) km[k >> 3] |= (char)(1 << (k & 7));
+    fill_states(st, km, held_buttons, held_leds);
+}
 
 static int pump_init(void)
 {
@@ -923,8 +943,15 @@ static int pump_init(void)
         if (strstr(di[i].name, "XTEST")) xtest_dev[nxtest++] = di[i].deviceid;
     if (di) XIFreeDeviceInfo(di);
     char km[32];
+    Window r, c;
+    int rx, ry, wx, wy;
+    XKeyboardState ks;
     XQueryKeymap(D, km);
     for (int k = 8; k < 256; k++) held[k] = (char)(km[k >> 3] >> (k & 7) & 1);
+    XQueryPointer(D, R, &r, &c, &rx, &ry, &wx, &wy, &held_buttons);
+    held_buttons &= Button1Mask | Button2Mask | Button3Mask;
+    XGetKeyboardControl(D, &ks);
+    held_leds = (unsigned)ks.led_mask & 7;
     XSync(D, False);
     return 1;
 }
@@ -958,6 +985,7 @@ EXPORT int Pump(void)
     if (XQueryPointer(D, R, &r, &c, &x, &y, &wx, &wy, &m) && last_x >= 0 && (x != last_x || y != last_y)) {
         msgs[n].type = 14;
         msgs[n].msg = 0x200; /* WM_MOUSEMOVE */
+        held_states(msgs[n].st);
         msgs[n++].u.m = (MSLLHOOKSTRUCT){ x, y, 0, 0, (uint32_t)now_ms(), 0 };
     }
     last_x = x;
@@ -970,16 +998,24 @@ EXPORT int Pump(void)
         XIRawEvent *re = ck->data;
         int type = re->evtype, d = re->detail, inj = is_xtest(re->sourceid);
         Msg *g = &msgs[n];
+        if ((type == XI_RawButtonPress || type == XI_RawButtonRelease) && d >= 1 && d <= 3) {
+            unsigned b = Button1Mask << (d - 1); /* Button1..3Mask */
+            held_buttons = type == XI_RawButtonPress ? held_buttons | b : held_buttons & ~b;
+        }
         if (type == XI_RawKeyPress || type == XI_RawKeyRelease) {
             int down = type == XI_RawKeyPress, was = d > 0 && d < 256 && held[d];
             if (d > 0 && d < 256) held[d] = (char)down;
-            int vk = keysym_to_vk(XkbKeycodeToKeysym(D, (KeyCode)d, 0, 0));
+            KeySym ks = XkbKeycodeToKeysym(D, (KeyCode)d, 0, 0);
+            int vk = keysym_to_vk(ks);
+            if (down && !was) /* a press flips Caps, Num or Scroll Lock */
+                held_leds ^= ks == XK_Caps_Lock ? 1 : ks == XK_Num_Lock ? 2 : ks == XK_Scroll_Lock ? 4 : 0;
             if (!was_injected(type, d) && vk && (down || was)) { /* the server drops a second key-up too */
                 int alt = alt_held();
                 g->type = 13;
                 g->msg = (alt && !ctrl_held() ? 0x104 : 0x100) + !down; /* WM_(SYS)KEYDOWN/UP */
                 g->u.k = (KBDLLHOOKSTRUCT){ (uint32_t)vk, (uint32_t)(d - 8),
                     (down ? 0 : 0x80) | (alt ? 0x20 : 0) | (inj ? 0x10 : 0), (uint32_t)re->time, 0 };
+                held_states(g->st);
                 n++;
             }
         } else if ((type == XI_RawButtonPress || type == XI_RawButtonRelease) && !was_injected(type, d)) {
@@ -992,6 +1028,7 @@ EXPORT int Pump(void)
             if (g->msg) {
                 g->type = 14;
                 g->u.m = (MSLLHOOKSTRUCT){ x, y, data, inj ? 1u : 0u, (uint32_t)re->time, 0 };
+                held_states(g->st);
                 n++;
             }
         }
@@ -1005,8 +1042,10 @@ EXPORT int Pump(void)
         pthread_mutex_lock(&mu);
         for (int j = nhooks; j-- > 0 && np < 32;) if (hooks[j].type == msgs[i].type) procs[np++] = hooks[j].proc;
         pthread_mutex_unlock(&mu);
+        event_states = msgs[i].st;
         for (int j = 0; j < np; j++)
             if (procs[j](0, msgs[i].msg, (intptr_t)&msgs[i].u)) break;
+        event_states = NULL;
     }
     return n;
 }

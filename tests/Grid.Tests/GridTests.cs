@@ -385,6 +385,73 @@ namespace Grid.Tests
         }
 
         [Fact]
+        public void Tray_RestoringOneOfTwoHiddenWindowsLeavesTheOtherHandleForTheNextStart()
+        {
+            Ini("[mouse+.exe]");
+            FieldInfo field = typeof(FormMain).GetField("ListNotify", BindingFlags.NonPublic | BindingFlags.Static);
+            Func<List<NotifyIcon>> icons = () => (List<NotifyIcon>)field.GetValue(null);
+            Action<NotifyIcon> click = icon => typeof(NotifyIcon).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(icon, new object[] { EventArgs.Empty });
+            using (Form first = new Form { Text = "first" })
+            using (Form second = new Form { Text = "second" })
+            {
+                first.Show();
+                second.Show();
+                Application.DoEvents();
+                try
+                {
+                    FormMain.HideToTray(first.Handle);
+                    FormMain.HideToTray(second.Handle);
+                    Assert.Equal(first.Handle + "," + second.Handle, Tool.ReadContentValue(Global, "Handle", FormMain.PathProfile));
+
+                    click(icons().Single(icon => (IntPtr)icon.Tag == first.Handle));
+                    Assert.False(Tool.IsIconic(first.Handle));
+                    Assert.True(Tool.IsIconic(second.Handle));
+                    Assert.Equal(second.Handle.ToString(), Tool.ReadContentValue(Global, "Handle", FormMain.PathProfile));
+
+                    // The next start hides the second window again behind a new icon.
+                    icons().Clear();
+                    MainForm();
+                    Assert.Equal(second.Handle, (IntPtr)icons().Single().Tag);
+                }
+                finally
+                {
+                    foreach (NotifyIcon icon in icons().ToList())
+                    {
+                        click(icon);
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void Menu_FocusedEntryIsSkyBlueAndTheOthersWhite()
+        {
+            using (FormMenu menu = new FormMenu())
+            {
+                menu.Show();
+                Application.DoEvents();
+                List<Control> entries = Find(menu, "FlowParent").Controls.Cast<Control>().ToList();
+                entries[0].Focus();
+                Assert.Equal(Color.SkyBlue, entries[0].BackColor);
+                entries[1].Focus();
+                Assert.Equal(Color.SkyBlue, entries[1].BackColor);
+                Assert.Equal(Color.White, entries[0].BackColor);
+            }
+        }
+
+        [Fact]
+        public void Reward_AClickDisposesIt()
+        {
+            FormReward reward = new FormReward();
+            reward.Show();
+            Wait(() => false, 300);
+            Point centre = reward.PointToScreen(new Point(reward.ClientSize.Width / 2, reward.ClientSize.Height / 2));
+            Xdotool("mousemove " + centre.X + " " + centre.Y + " click 1");
+            Wait(() => reward.IsDisposed);
+            Assert.True(reward.IsDisposed);
+        }
+
+        [Fact]
         public void Tool_SettingsFileRules()
         {
             string ini = FormMain.PathProfile;
