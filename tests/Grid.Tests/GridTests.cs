@@ -409,6 +409,7 @@ namespace Grid.Tests
                     Assert.Equal(second.Handle.ToString(), Tool.ReadContentValue(Global, "Handle", FormMain.PathProfile));
 
                     // The next start hides the second window again behind a new icon.
+                    icons().ForEach(icon => icon.Dispose());
                     icons().Clear();
                     MainForm();
                     Assert.Equal(second.Handle, (IntPtr)icons().Single().Tag);
