@@ -54,8 +54,10 @@ namespace Grid
         private void FormBar_VisibleChanged(object sender, EventArgs e)
         {
             // Sampling runs only while the strip is visible, so hiding it with a double click
-            // stops the timer.
+            // stops the timer; the totals are cleared so the first tick after showing it reads
+            // "0K/s" instead of the whole hidden period.
             _Timer.Enabled = this.Visible;
+            if (!this.Visible) LastSend = LastReceived = 0.0;
         }
 
         private void Timer_Tick(object sender, EventArgs e)

@@ -393,6 +393,7 @@ namespace Grid
             // Reset everything first so fields from the previously selected slot don't show under
             // the new one.
             ImageBox.Image = null;
+            ImageBox.Name = "";
             TextBoxName.Text = "";
             CodeType = "";
             TextBoxMethod.Text = "";
@@ -621,6 +622,8 @@ namespace Grid
                     break;
                 case "进程":
 
+                    // The old labels and their fonts are released before the list is rebuilt.
+                    foreach (Control old in FlowForm.Controls.Cast<Control>().ToList()) { old.Dispose(); old.Font.Dispose(); }
                     FlowForm.Controls.Clear();
 
                     // Excluded processes are merged in, skipping duplicates, so they appear even
@@ -754,6 +757,7 @@ namespace Grid
                 TextBoxMethod.Text = "";
                 TextBoxKey.Text = "";
                 ImageBox.Image = null;
+                ImageBox.Name = "";
 
 
                 ReloadPie();
@@ -793,8 +797,8 @@ namespace Grid
         private void CheckExclude()
         {
             // LabelExclude shows the action a click would take: the "include" text when the
-            // process is already in the list.
-            if (FormMain.Exclude.ToLower().Contains(TextBoxForm.Text))
+            // process is already an entry of the list, in any case.
+            if (("," + FormMain.Exclude.ToLower() + ",").Contains("," + TextBoxForm.Text.ToLower() + ","))
             {
                 LabelExclude.Text = ExcludeEnable;
                 LabelExclude.BackColor = Color.HotPink;
@@ -989,9 +993,9 @@ namespace Grid
             {
                 if (MessageBox.Show("立即保存，" + ExcludeEnable, "是否确认", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
                 {
-                    // Remove the name and close the gap: "a,b,c" without b becomes "a,,c", then
-                    // "a,c". A lone comma left over becomes empty.
-                    FormMain.Exclude = FormMain.Exclude.Replace(TextBoxForm.Text, "");
+                    // Remove every entry equal to the name, in any case, and close the gap: "a,b,c"
+                    // without b becomes "a,c". A lone comma left over becomes empty.
+                    FormMain.Exclude = string.Join(",", FormMain.Exclude.Split(',').Where(s => s.ToLower() != TextBoxForm.Text.ToLower()));
                     FormMain.Exclude = FormMain.Exclude.Replace(",,", ",");
                     if (FormMain.Exclude == ",")
                     {
@@ -1014,10 +1018,14 @@ namespace Grid
         }
         private void FormCustom_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing only hides the form, so the instance keeps its fields and handlers.
-            // LabelExit uses Environment.Exit, which does not pass through here.
-            e.Cancel = true;
-            this.Hide();
+            // A user's close only hides the form, so the instance keeps its fields and handlers;
+            // shutdown, logoff and an application exit close it. LabelExit uses Environment.Exit,
+            // which does not pass through here.
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                this.Hide();
+            }
         }
 
         #region 标签
@@ -1256,7 +1264,8 @@ namespace Grid
 
             string state = "1";
             // LabelDrop.Name works as a flag rather than a control name: "禁用" means save as
-            // disabled (state -1). Circle_SectorClick and LabelDelete_Click set it back to "启用".
+            // disabled (state -1). LabelDisable_Click sets it only for its own save, and
+            // Circle_SectorClick and LabelDelete_Click set it back to "启用".
             if (LabelDrop.Name == "禁用")
             {
                 state = "-1";
@@ -1333,6 +1342,7 @@ namespace Grid
                 TextBoxName.Text = "";
                 LabelDrop.Name = "禁用";
                 LabelSave_Click(sender, e);
+                LabelDrop.Name = "启用";
             }
         }
 
@@ -1364,7 +1374,7 @@ namespace Grid
                 ReloadForm("进程");
                 FormMain.LoadProfile();
                 ReloadPie();
-                FormMain.Exclude = FormMain.Exclude.Replace(TextBoxForm.Text, "");
+                FormMain.Exclude = string.Join(",", FormMain.Exclude.Split(',').Where(s => s.ToLower() != TextBoxForm.Text.ToLower()));
                 FormMain.Exclude = FormMain.Exclude.Replace(",,", ",");
                 LabelExclude.BackColor = ColorBlue;
                 LabelExclude.Text = ExcludeDisable;

@@ -284,17 +284,19 @@ namespace Grid
         }
 
         /// <summary>
-        /// Closing is always cancelled. Every window hidden to the tray is shown again and its icon
-        /// disposed.
+        /// A user's close is cancelled; shutdown, logoff and an application exit go through. Every
+        /// window hidden to the tray is shown again, its icon disposed, and the stored list emptied.
         /// </summary>
         private void FormMain_FormClosing(object sender, FormClosingEventArgs e)
         {
-            e.Cancel = true;
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             foreach (NotifyIcon _Notify in ListNotify)
             {
                 Tool.ShowWindow((IntPtr)_Notify.Tag, SW_SHOWNORMAL);
                 _Notify.Dispose();
             }
+            ListNotify.Clear();
+            Tool.WriteContentValue(Section, "Handle", "", PathProfile);
         }
 
         /// <summary>
@@ -554,12 +556,14 @@ namespace Grid
             string className = Tool.GetClassName(_Handle);
             if (className == "Shell_TrayWnd" || className == "NotifyIconOverflowWindow" || className == "Windows.UI.Core.CoreWindow")
             {
+                Notify.Dispose();
                 return;
             }
             String path = Tool.GetPathFromHandle(_Handle, true);
 
             if (String.IsNullOrEmpty(path))
             {
+                Notify.Dispose();
                 return;
             }
             Notify.Icon = Icon.ExtractAssociatedIcon(path);
@@ -597,9 +601,9 @@ namespace Grid
             _NotifyIcon.Dispose();
 
             string _Handles = Tool.ReadContentValue(Section, "Handle", PathProfile);
-            // Removes this handle's text from the stored list, collapses the doubled comma left
-            // behind and trims a comma left at either end.
-            _Handles = _Handles.Replace(_NotifyIcon.Tag.ToString(), "");
+            // Removes this handle's whole entry from the stored list, collapses the doubled comma
+            // left behind and trims a comma left at either end.
+            _Handles = ("," + _Handles + ",").Replace("," + _NotifyIcon.Tag + ",", ",");
             _Handles = _Handles.Replace(",,", ",");
             _Handles = _Handles.Trim(',');
             Tool.WriteContentValue(Section, "Handle", _Handles, PathProfile);

@@ -166,16 +166,16 @@ namespace Grid
         //表单：關閉：隱藏
         private void FormMenu_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing is cancelled and the window only hides, so the same instance can be shown
-            // again.
-            e.Cancel = true; this.Hide();
+            // A user's close is cancelled and the window only hides, so the same instance can be
+            // shown again. Shutdown, logoff and an application exit close it.
+            if (e.CloseReason == CloseReason.UserClosing) { e.Cancel = true; this.Hide(); }
         }
         //可见改变：滚动条重置，滑块定位
         private void FormMenu_VisibleChanged(object sender, EventArgs e)
         {
-            // Every time it is shown, the list starts at the top and the slider is placed to
-            // match.
-            if (this.Visible) { FlowParent.AutoScrollPosition = new Point(0, 0); SlideSite(); }
+            // Every time it is shown, the list starts at the top, the next Tab goes down, and the
+            // slider is placed to match.
+            if (this.Visible) { FlowParent.AutoScrollPosition = new Point(0, 0); TabState = false; SlideSite(); }
         }
         //键盘控制
         private void FormMenu_KeyUp(object sender, KeyEventArgs e)

@@ -146,12 +146,11 @@ namespace Grid
                             // Removed first so this hook does not catch the synthesized click. It
                             // is reinstalled only after the replay has finished.
                             UnInstallMouseHook();
-                            // Same test as on press but without the Alt check. A swallowed press
-                            // is replayed as a whole click, and otherwise only the release is
-                            // sent.
+                            // Same test as on press. A swallowed press is replayed as a whole
+                            // click, and otherwise only the release is sent.
                             if (FormCustom.StateRight)
                             {
-                                if (!(FormMain.Exclude.ToLower().Contains(ProcessName) && !Tool.GetPressState(Tool.VK_SHIFT)))
+                                if (!(FormMain.Exclude.ToLower().Contains(ProcessName) && !Tool.GetPressState(Tool.VK_SHIFT)) && !Tool.GetPressState(Tool.VK_MENU))
                                 {
                                     Tool.MouseRight();
                                     return;

@@ -125,7 +125,35 @@ namespace Grid.Tests
 
         private static void Click(Form form, string name)
         {
-            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find(form, name), new object[] { EventArgs.Empty });
+            Click(Find(form, name));
+        }
+
+        private static void Click(Control control)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Runs the action, answering OK to the 是否确认 box that it shows.
+        /// </summary>
+        private static void Confirm(Action action)
+        {
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Text == "是否确认").ToList().ForEach(box => box.DialogResult = DialogResult.OK);
+                timer.Start();
+                action();
+            }
+        }
+
+        /// <summary>
+        /// Raises the form's FormClosing for this reason; returns whether it was cancelled.
+        /// </summary>
+        private static bool Closing(Form form, CloseReason reason)
+        {
+            FormClosingEventArgs e = new FormClosingEventArgs(reason, false);
+            typeof(Form).GetMethod("OnFormClosing", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { e });
+            return e.Cancel;
         }
 
         [Fact]
@@ -289,8 +317,12 @@ namespace Grid.Tests
         public void Settings_SaveWritesTheSlotsFiveKeysInTheProcessSection()
         {
             FormCustom editor = Editor();
-            Find(editor, "TextBoxForm").Text = "Notepad.exe";
+            // The slot selected before had an image; the one selected now has none.
+            editor.CircleForm = "Notepad.exe";
+            editor.CircleCode = "↑";
+            editor.CellData = new FormMain.CellProfile { Form = "notepad.exe", Name = "旧", Type = "run", Code = "x", Image = "Blue", State = "1", Index = 0 };
             editor.CircleCode = "→→";
+            editor.CellData = new FormMain.CellProfile { Form = "notepad.exe", Name = "", Type = "", Code = "", Image = "", State = "1", Index = 10 };
             Find(editor, "TextBoxName").Text = "编辑";
             Click(editor, "LabelRun");
             Find(editor, "TextBoxRun").Text = "gedit";
@@ -382,6 +414,41 @@ namespace Grid.Tests
             editor.Close();
             Assert.Equal(new[] { "False", "True", "False" }, stored());
             Assert.Equal(new[] { false, true, false }, custom());
+        }
+
+        [Fact]
+        public void Settings_ExcludeToggleAndProcessDropRemoveOnlyThatProgramsEntry()
+        {
+            Ini("[mouse+.exe]", "Exclude=notepad.exe,pad.exe", "[pad.exe]", "↑name=P1");
+            FormCustom editor = Editor();
+            Click(Find(editor, "FlowForm").Controls.Cast<Control>().Single(label => label.Text == "pad.exe"));
+            Confirm(() => Click(editor, "LabelExclude"));
+            Assert.Equal("notepad.exe", Tool.ReadContentValue(Global, "Exclude", FormMain.PathProfile));
+
+            Confirm(() => Click(editor, "LabelDrop"));
+            editor.Close();
+            Assert.Equal(new[] { Global }, Tool.ReadIniAllSectionName(FormMain.PathProfile));
+            Assert.Equal("notepad.exe", Tool.ReadContentValue(Global, "Exclude", FormMain.PathProfile));
+        }
+
+        [Fact]
+        public void Forms_AUsersCloseIsCancelledAndAnApplicationExitGoesThrough()
+        {
+            Ini("[mouse+.exe]");
+            using (FormMenu menu = new FormMenu())
+            {
+                FormCustom editor = Editor();
+                menu.Show();
+                Assert.True(Closing(menu, CloseReason.UserClosing));
+                Assert.False(menu.Visible);
+                Assert.True(Closing(editor, CloseReason.UserClosing));
+                Assert.False(editor.Visible);
+                Assert.True(Closing(MainForm(), CloseReason.UserClosing));
+
+                Assert.False(Closing(menu, CloseReason.ApplicationExitCall));
+                Assert.False(Closing(editor, CloseReason.WindowsShutDown));
+                Assert.False(Closing(MainForm(), CloseReason.ApplicationExitCall));
+            }
         }
 
         [Fact]
