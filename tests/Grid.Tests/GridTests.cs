@@ -438,16 +438,17 @@ namespace Grid.Tests
             using (FormMenu menu = new FormMenu())
             {
                 FormCustom editor = Editor();
+                FormMain main = MainForm();
                 menu.Show();
                 Assert.True(Closing(menu, CloseReason.UserClosing));
                 Assert.False(menu.Visible);
                 Assert.True(Closing(editor, CloseReason.UserClosing));
                 Assert.False(editor.Visible);
-                Assert.True(Closing(MainForm(), CloseReason.UserClosing));
+                Assert.True(Closing(main, CloseReason.UserClosing));
 
                 Assert.False(Closing(menu, CloseReason.ApplicationExitCall));
                 Assert.False(Closing(editor, CloseReason.WindowsShutDown));
-                Assert.False(Closing(MainForm(), CloseReason.ApplicationExitCall));
+                Assert.False(Closing(main, CloseReason.ApplicationExitCall));
             }
         }
 
