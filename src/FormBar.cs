@@ -128,12 +128,12 @@ namespace Grid
         /// </summary>
         public static void NetworkLoad()
         {
-            double num = 0.0;
-            double num2 = 0.0;
-            foreach (NetworkInterface interface2 in networkAdapterArray)
+            double sent = 0.0;
+            double received = 0.0;
+            foreach (NetworkInterface adapter in networkAdapterArray)
             {
-                num += interface2.GetIPStatistics().BytesSent;
-                num2 += interface2.GetIPStatistics().BytesReceived;
+                sent += adapter.GetIPStatistics().BytesSent;
+                received += adapter.GetIPStatistics().BytesReceived;
             }
             if ((LastSend == 0.0) && (LastReceived == 0.0))
             {
@@ -141,11 +141,11 @@ namespace Grid
             }
             else
             {
-                StringUpload = SpeedDisplay(num - LastSend);
-                StringDownload = SpeedDisplay(num2 - LastReceived);
+                StringUpload = SpeedDisplay(sent - LastSend);
+                StringDownload = SpeedDisplay(received - LastReceived);
             }
-            LastSend = num;
-            LastReceived = num2;
+            LastSend = sent;
+            LastReceived = received;
         }
 
         /// <summary>

@@ -20,8 +20,7 @@ namespace Grid
             this.components = null;
             this.InitializeComponent();
             this.ShowInTaskbar = false;
-            Bitmap bitmap = Resources._circle;
-            this.SetBits(bitmap);
+            this.SetBits(Resources._circle);
         }
 
         protected override CreateParams CreateParams
@@ -47,10 +46,10 @@ namespace Grid
             {
                 throw new ApplicationException("The picture must be 32bit picture with alpha channel.");
             }
-            IntPtr zero = IntPtr.Zero;
-            IntPtr dC = Win32.GetDC(IntPtr.Zero);
+            IntPtr oldBitmap = IntPtr.Zero;
+            IntPtr screenDc = Win32.GetDC(IntPtr.Zero);
             IntPtr hbitmap = IntPtr.Zero;
-            IntPtr hdc = Win32.CreateCompatibleDC(dC);
+            IntPtr memoryDc = Win32.CreateCompatibleDC(screenDc);
             int width = bitmap.Width;
             int height = bitmap.Height;
             try
@@ -64,24 +63,24 @@ namespace Grid
                 hbitmap = bitmap.GetHbitmap(Color.FromArgb(0));
                 // The previous object is kept so it can be selected back before the bitmap is
                 // deleted, because GDI objects must not be deleted while selected.
-                zero = Win32.SelectObject(hdc, hbitmap);
+                oldBitmap = Win32.SelectObject(memoryDc, hbitmap);
                 pBlend.BlendOp = 0;
                 pBlend.SourceConstantAlpha = 0xff;
                 // AC_SRC_ALPHA uses each pixel's alpha, and a constant alpha of 255 adds no extra
                 // fading. The final 2 is ULW_ALPHA.
                 pBlend.AlphaFormat = 1;
                 pBlend.BlendFlags = 0;
-                Win32.UpdateLayeredWindow(base.Handle, dC, ref pptDst, ref pSize, hdc, ref pprSrc, 0, ref pBlend, 2);
+                Win32.UpdateLayeredWindow(base.Handle, screenDc, ref pptDst, ref pSize, memoryDc, ref pprSrc, 0, ref pBlend, 2);
             }
             finally
             {
                 if (hbitmap != IntPtr.Zero)
                 {
-                    Win32.SelectObject(hdc, zero);
+                    Win32.SelectObject(memoryDc, oldBitmap);
                     Win32.DeleteObject(hbitmap);
                 }
-                Win32.ReleaseDC(IntPtr.Zero, dC);
-                Win32.DeleteDC(hdc);
+                Win32.ReleaseDC(IntPtr.Zero, screenDc);
+                Win32.DeleteDC(memoryDc);
             }
         }
 
@@ -93,25 +92,23 @@ namespace Grid
         {
             int width = imgToResize.Width;
             int height = imgToResize.Height;
-            float num3 = 0f;
-            float num4 = 0f;
-            float num5 = 0f;
-            num4 = (float)size.Width / (float)width;
-            num5 = (float)size.Height / (float)height;
-            if (num5 < num4)
+            float scale;
+            float scaleWidth = (float)size.Width / width;
+            float scaleHeight = (float)size.Height / height;
+            if (scaleHeight < scaleWidth)
             {
-                num3 = num5;
+                scale = scaleHeight;
             }
             else
             {
-                num3 = num4;
+                scale = scaleWidth;
             }
-            int num6 = (int) (width * num3);
-            int num7 = (int) (height * num3);
-            Bitmap bitmap = new Bitmap(num6, num7);
+            int newWidth = (int) (width * scale);
+            int newHeight = (int) (height * scale);
+            Bitmap bitmap = new Bitmap(newWidth, newHeight);
             Graphics graphics = Graphics.FromImage(bitmap);
             graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
-            graphics.DrawImage(imgToResize, 0, 0, num6, num7);
+            graphics.DrawImage(imgToResize, 0, 0, newWidth, newHeight);
             graphics.Dispose();
             return bitmap;
         }
