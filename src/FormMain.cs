@@ -80,31 +80,28 @@ namespace Grid
         {
             if (!File.Exists(PathProfile))
             {
-                String Profile = Resources.MousePlus;
-                File.WriteAllText(PathProfile, Profile, System.Text.Encoding.Unicode);
+                File.WriteAllText(PathProfile, Resources.MousePlus, System.Text.Encoding.Unicode);
             }
 
             ListProfile.Clear();
 
-            String[] lstSction = Tool.ReadIniAllSectionName(PathProfile);
-            // This loop variable hides the Section constant inside the loop.
-            foreach (string Section in lstSction)
+            foreach (string section in Tool.ReadIniAllSectionName(PathProfile))
             {
                 // i is the slot's position in FormCustom.PieCode, which ReloadPie turns into a
                 // caption index.
                 int i = 0;
                 foreach (string _Code in FormCustom.PieCode)
                 {
-                    string Name = Tool.ReadContentValue(Section, _Code + "name", PathProfile);
-                    string Type = Tool.ReadContentValue(Section, _Code + "type", PathProfile);
-                    string Code = Tool.ReadContentValue(Section, _Code + "code", PathProfile);
-                    string Image = Tool.ReadContentValue(Section, _Code + "image", PathProfile);
-                    String State = Tool.ReadContentValue(Section, _Code + "state", PathProfile);
+                    string name = Tool.ReadContentValue(section, _Code + "name", PathProfile);
+                    string type = Tool.ReadContentValue(section, _Code + "type", PathProfile);
+                    string code = Tool.ReadContentValue(section, _Code + "code", PathProfile);
+                    string image = Tool.ReadContentValue(section, _Code + "image", PathProfile);
+                    String state = Tool.ReadContentValue(section, _Code + "state", PathProfile);
                     // "-1" entries are kept even with no name or image, so ReloadPie can blank an
                     // inherited default slot for one application.
-                    if (State == "-1" || Name != "" || Image != "")
+                    if (state == "-1" || name != "" || image != "")
                     {
-                        ListProfile.Add(new CellProfile { Form = Section, Name = Name, Type = Type, Code = Code, Image = Image, State = State, Index = i });
+                        ListProfile.Add(new CellProfile { Form = section, Name = name, Type = type, Code = code, Image = image, State = state, Index = i });
                     }
                     i++;
                 }
@@ -217,12 +214,11 @@ namespace Grid
         /// </summary>
         private void ImageLoad()
         {
-            Resources _Resources = new Resources();
-            foreach (PropertyInfo _PropertyInfo in _Resources.GetType().GetProperties(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static))
+            foreach (PropertyInfo _PropertyInfo in typeof(Resources).GetProperties(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static))
             {
                 if (_PropertyInfo.PropertyType.Name.ToLower() == "bitmap" && _PropertyInfo.Name.IndexOf('_') < 0)
                 {
-                    ListImage.Add(new CellImage { Image = (Bitmap)_PropertyInfo.GetValue(_PropertyInfo), Name = _PropertyInfo.Name });
+                    ListImage.Add(new CellImage { Image = (Bitmap)_PropertyInfo.GetValue(null), Name = _PropertyInfo.Name });
                 }
             }
 
@@ -267,12 +263,12 @@ namespace Grid
             }
         }
 
-        public static void ShowCircle(Point _Point)
+        public static void ShowCircle(Point point)
         {
             CustomForm.Hide();
             // Centres the ring on the point; Seat then moves the companion form to match.
-            Program.MainForm.Left = _Point.X - Program.MainForm.Width / 2;
-            Program.MainForm.Top = _Point.Y - Program.MainForm.Height / 2;
+            Program.MainForm.Left = point.X - Program.MainForm.Width / 2;
+            Program.MainForm.Top = point.Y - Program.MainForm.Height / 2;
             Program.MainForm.Show();
             Program.MainForm.TopMost = true;
             Seat();
@@ -392,19 +388,19 @@ namespace Grid
                     // Splits at the first ".exe " (with the trailing space). "notepad.exe a.txt"
                     // gives FileName "\"notepad.exe\"" and Arguments " a.txt". A command ending in
                     // ".exe" with no arguments falls through to the shell start below.
-                    String[] sp = Tool.Splits(code, ".exe ");
-                    if (sp.Length > 1)
+                    String[] parts = Tool.Splits(code, ".exe ");
+                    if (parts.Length > 1)
                     {
-                        string pathp = sp[0] + ".exe";
-                        string argp = code.Replace(pathp, "").Replace("{剪切板}", Clipboard.GetText());
-                        Console.WriteLine(argp);
+                        string path = parts[0] + ".exe";
+                        string arguments = code.Replace(path, "").Replace("{剪切板}", Clipboard.GetText());
+                        Console.WriteLine(arguments);
                         Process _Process = new System.Diagnostics.Process();
-                        _Process.StartInfo.FileName = "\"" + pathp + "\"";
-                        _Process.StartInfo.Arguments = argp;
+                        _Process.StartInfo.FileName = "\"" + path + "\"";
+                        _Process.StartInfo.Arguments = arguments;
                         _Process.StartInfo.UseShellExecute = false;
                         // Exact, case-sensitive match without a folder; only then is the console
                         // window suppressed.
-                        if (pathp == "taskkill.exe" || pathp == "shutdown.exe")
+                        if (path == "taskkill.exe" || path == "shutdown.exe")
                         {
                             _Process.StartInfo.CreateNoWindow = true;
                         }
@@ -612,13 +608,13 @@ namespace Grid
         private void HomeLoad()
         {
 
-            string _Handle = Tool.ReadContentValue(Section, "Handle", PathProfile);
-            if (!String.IsNullOrEmpty(_Handle))
+            string _Handles = Tool.ReadContentValue(Section, "Handle", PathProfile);
+            if (!String.IsNullOrEmpty(_Handles))
             {
-                foreach (String _g in _Handle.Split(','))
+                foreach (String _Handle in _Handles.Split(','))
                 {
                     // Each stored handle must parse as Int32.
-                    FormMain.HideToTray(new IntPtr(Int32.Parse(_g)));
+                    FormMain.HideToTray(new IntPtr(Int32.Parse(_Handle)));
                 }
             }
             Notify.Icon = Icon;
