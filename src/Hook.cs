@@ -53,7 +53,7 @@ namespace Grid
                 MouseHookCode = API.SetWindowsHookEx(
                    (int)WH.WH_MOUSE_LL,   
                    _MouseHook,     
-                   (IntPtr)API.GetModuleHandle(processModule.ModuleName),
+                   API.GetModuleHandle(processModule.ModuleName),
                    0
                );
         }
@@ -64,7 +64,7 @@ namespace Grid
                 KeyboardHookCode = API.SetWindowsHookEx(
                     (int)WH.WH_KEYBOARD_LL,  
                     _KeyboardHook,     
-                    (IntPtr)API.GetModuleHandle(processModule.ModuleName),
+                    API.GetModuleHandle(processModule.ModuleName),
                     0
                 );
         }
@@ -223,7 +223,7 @@ namespace Grid
             {
                 if (OnKeyDown != null || OnKeyUp != null || OnKeyPress != null)
                 {
-                    KeyboardHookStruct LParam = (KeyboardHookStruct)Marshal.PtrToStructure(lParam, typeof(KeyboardHookStruct));
+                    KeyboardHookStruct hookStruct = (KeyboardHookStruct)Marshal.PtrToStructure(lParam, typeof(KeyboardHookStruct));
 
                     #region KeyDown
                     if (OnKeyDown != null)
@@ -232,7 +232,7 @@ namespace Grid
                         // OnKeyDown. Every event is raised with a null sender.
                         if ((int)wParam == WM_KEYDOWN || (int)wParam == WM_SYSKEYDOWN)
                         {
-                            KeyEventArgs e = new KeyEventArgs((Keys)LParam.VKCode);
+                            KeyEventArgs e = new KeyEventArgs((Keys)hookStruct.VKCode);
                             OnKeyDown(null, e);
                         }
                     }
@@ -252,8 +252,8 @@ namespace Grid
                             {
                                 // High bit 0x80 of GetKeyState means the key is held. For Caps
                                 // Lock any nonzero value counts as on.
-                                IsDownShift = ((API.GetKeyState(Tool.VK_SHIFT) & 0x80) == 0x80 ? true : false);
-                                IsDownCapslock = (API.GetKeyState(Tool.VK_CAPITAL) == 0 ? false : true);
+                                IsDownShift = (API.GetKeyState(Tool.VK_SHIFT) & 0x80) == 0x80;
+                                IsDownCapslock = API.GetKeyState(Tool.VK_CAPITAL) != 0;
                             }
                             catch
                             {
@@ -267,7 +267,7 @@ namespace Grid
 
                             // ToAscii returns 1 for exactly one character. A result of 0 (no
                             // character) or 2 (a stored dead key plus this key) raises nothing.
-                            if (API.ToAscii(LParam.VKCode, LParam.ScanCode, keyState, inBuffer, LParam.Flags) == 1)
+                            if (API.ToAscii(hookStruct.VKCode, hookStruct.ScanCode, keyState, inBuffer, hookStruct.Flags) == 1)
                             {
                                 char key = (char)inBuffer[0];
 
@@ -288,7 +288,7 @@ namespace Grid
                     {
                         if ((int)wParam == WM_KEYUP || (int)wParam == WM_SYSKEYUP)
                         {
-                            KeyEventArgs e = new KeyEventArgs((Keys)LParam.VKCode);
+                            KeyEventArgs e = new KeyEventArgs((Keys)hookStruct.VKCode);
                             OnKeyUp(null, e);
                         }
                     }
