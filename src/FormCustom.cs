@@ -589,7 +589,7 @@ namespace Grid
         }
         private void ReloadForm(string style)
         {
-            Graphics gra = this.CreateGraphics();
+            Graphics graphics = this.CreateGraphics();
             switch (style)
             {
                 case "图片":
@@ -609,15 +609,15 @@ namespace Grid
                         // Disabled so the picture box takes no input itself. The click handlers
                         // sit on the panel.
                         pic.Enabled = false;
-                        // Tag holds the bitmap and Name holds the image name. P_Click copies both
+                        // Tag holds the bitmap and Name holds the image name. ImagePanel_Click copies both
                         // into ImageBox.
                         element.Tag = pic.Image;
                         element.Name = image.Name;
                         element.Controls.Add(pic);
                         FlowImage.Controls.Add(element);
-                        element.MouseEnter += P_MouseEnter;
-                        element.MouseLeave += P_MouseLeave;
-                        element.Click += P_Click;
+                        element.MouseEnter += ImagePanel_MouseEnter;
+                        element.MouseLeave += ImagePanel_MouseLeave;
+                        element.Click += ImagePanel_Click;
                     }
                     break;
                 case "进程":
@@ -628,26 +628,26 @@ namespace Grid
 
                     // Excluded processes are merged in, skipping duplicates, so they appear even
                     // without a section of their own.
-                    string[] str = FormMain.Exclude.Trim(',').Split(',');
-                    for (int s = 0; s < str.Length; s++)
+                    string[] excluded = FormMain.Exclude.Trim(',').Split(',');
+                    for (int s = 0; s < excluded.Length; s++)
                     {
-                        string t = str[s];
-                        bool hashinlist = false;
-                        foreach (string u in ListForm)
+                        string process = excluded[s];
+                        bool listed = false;
+                        foreach (string form in ListForm)
                         {
-                            if (t == u)
+                            if (process == form)
                             {
-                                hashinlist = true;
+                                listed = true;
                                 break;
                             }
                         }
-                        if (!hashinlist)
+                        if (!listed)
                         {
-                            ListForm.Add(t);
+                            ListForm.Add(process);
                         }
 
                     }
-                    foreach (string str1 in ListForm)
+                    foreach (string name in ListForm)
                     {
 
                         Label label = new Label();
@@ -656,13 +656,13 @@ namespace Grid
                         label.Margin = new Padding(0);
                         // Width is measured at 13 pt while the label draws at 12 pt, which leaves
                         // slack so the text fits.
-                        SizeF size = gra.MeasureString(str1, new Font("微软雅黑", 13));
+                        SizeF size = graphics.MeasureString(name, new Font("微软雅黑", 13));
                         label.Height = 30;
                         label.Font = new Font("微软雅黑", 12);
                         label.Width = (int)size.Width;
                         label.TextAlign = ContentAlignment.MiddleCenter;
                         label.Margin = new Padding(4, 4, 0, 0);
-                        label.Text = str1;
+                        label.Text = name;
                         label.MouseEnter += Label_MouseEnter;
                         label.MouseLeave += Label_MouseLeave;
                         label.Click += Label_Click;
@@ -678,7 +678,7 @@ namespace Grid
                         labelRun.AutoSize = true;
                         labelRun.AutoSize = false;
                         labelRun.Margin = new Padding(0);
-                        SizeF size = gra.MeasureString(a.name, new Font("微软雅黑", 13));
+                        SizeF size = graphics.MeasureString(a.name, new Font("微软雅黑", 13));
                         labelRun.Height = 30;
                         labelRun.Font = new Font("微软雅黑", 12);
                         labelRun.Width = (int)size.Width;
@@ -700,7 +700,7 @@ namespace Grid
                         labelKey.AutoSize = true;
                         labelKey.AutoSize = false;
                         labelKey.Margin = new Padding(0);
-                        SizeF size = gra.MeasureString(a.name, new Font("微软雅黑", 13));
+                        SizeF size = graphics.MeasureString(a.name, new Font("微软雅黑", 13));
                         labelKey.Height = 30;
                         labelKey.Font = new Font("微软雅黑", 12);
                         labelKey.Width = (int)size.Width;
@@ -722,7 +722,7 @@ namespace Grid
                         labelMethod.AutoSize = true;
                         labelMethod.AutoSize = false;
                         labelMethod.Margin = new Padding(0);
-                        SizeF size = gra.MeasureString(a.Name, new Font("微软雅黑", 13));
+                        SizeF size = graphics.MeasureString(a.Name, new Font("微软雅黑", 13));
                         labelMethod.Height = 30;
                         labelMethod.Font = new Font("微软雅黑", 12);
                         labelMethod.Width = (int)size.Width;
@@ -738,7 +738,7 @@ namespace Grid
                     break;
 
             }
-            gra.Dispose();
+            graphics.Dispose();
         }
         /// <summary>
         /// Setting this resets the editor to CircleCode and CircleForm and selects the matching
@@ -761,26 +761,26 @@ namespace Grid
 
 
                 ReloadPie();
-                Point positio = new Point(0, 0);
+                Point position = new Point(0, 0);
                 // Map the code back to a ring and sector. PieCode index i sits in caption i+8, so
                 // Y is ring 1 for i < 8 and ring 2 for 8..15, and X is i mod 8. Example: "↘↘" is
                 // index 11, giving (3, 2), and 2×8+3 = 19 = 11+8.
                 int number = PieCode.ToList<string>().IndexOf(CircleCode);
                 if (number < 8)
                 {
-                    positio.X = number;
-                    positio.Y = 1;
+                    position.X = number;
+                    position.Y = 1;
                 }
                 else
                 {
                     if (number < 16)
                     {
-                        positio.X = number - 8;
-                        positio.Y = 2;
+                        position.X = number - 8;
+                        position.Y = 2;
                     }
                 }
-                Console.WriteLine(positio);
-                Circle.SelectedPiecePosition = positio;
+                Console.WriteLine(position);
+                Circle.SelectedPiecePosition = position;
                
 
                 cellprofile = value;
@@ -833,7 +833,7 @@ namespace Grid
             TextBoxKey.PreviewKeyDown += TextBoxKey_PreviewKeyDown;
             // These handlers are wired in Load, which runs once per form instance. Closing only
             // hides the form, so they are attached once.
-            TextBoxKey.KeyUp += TextBoxName_KeyUp;
+            TextBoxKey.KeyUp += TextBoxKey_KeyUp;
             // ReadOnly blocks typed characters. The text is built only by the KeyUp handler and by
             // the preset list.
             TextBoxKey.ReadOnly = true;
@@ -1077,7 +1077,7 @@ namespace Grid
             e.IsInputKey = true;
         }
         //当松开时，然后输入的内容就会保存到文本框
-        private void TextBoxName_KeyUp(object sender, KeyEventArgs e)
+        private void TextBoxKey_KeyUp(object sender, KeyEventArgs e)
         {
             // Each key release appends its KeyData text, comma separated, in the same form as the
             // ListKey values. Pressing Ctrl, releasing, then pressing T gives "ControlKey,T". A
@@ -1292,7 +1292,7 @@ namespace Grid
             Tool.WriteContentValue(form, circle + "name", TextBoxName.Text, FormMain.PathProfile);
             Tool.WriteContentValue(form, circle + "type",CodeType, FormMain.PathProfile);
             Tool.WriteContentValue(form, circle + "code", code, FormMain.PathProfile);
-            // ImageBox.Name holds the chosen image's name (set by P_Click, cleared by
+            // ImageBox.Name holds the chosen image's name (set by ImagePanel_Click, cleared by
             // LabelImage_Click), and that name is what gets stored.
             Tool.WriteContentValue(form, circle + "image", ImageBox.Name, FormMain.PathProfile);
             Tool.WriteContentValue(form, circle + "state", state, FormMain.PathProfile);
@@ -1308,7 +1308,7 @@ namespace Grid
         }
         #endregion
         #region 图标选择
-        private void P_Click(object sender, EventArgs e)
+        private void ImagePanel_Click(object sender, EventArgs e)
         {
             var p = sender as Panel;
             // The bitmap and name come from the panel built in ReloadForm("图片").
@@ -1317,12 +1317,12 @@ namespace Grid
             ImageBox.Show();
         }
 
-        private void P_MouseLeave(object sender, EventArgs e)
+        private void ImagePanel_MouseLeave(object sender, EventArgs e)
         {
             (sender as Panel).BackColor = Color.White;
         }
 
-        private void P_MouseEnter(object sender, EventArgs e)
+        private void ImagePanel_MouseEnter(object sender, EventArgs e)
         {
             (sender as Panel).BackColor = ColorGray;
         }
@@ -1386,12 +1386,12 @@ namespace Grid
         #region 功能
         public static void Zoom()
         {
-            Process[] processname = Process.GetProcessesByName("magnify");
-            if (processname.Length > 0)
+            Process[] processes = Process.GetProcessesByName("magnify");
+            if (processes.Length > 0)
             {
                 // CloseMainWindow asks the first running magnify process to close rather than
                 // killing it. If none is running, a new one starts.
-                processname[0].CloseMainWindow();
+                processes[0].CloseMainWindow();
             }
             else
             {
@@ -1448,119 +1448,119 @@ namespace Grid
         #region 窗体透明度
         public static void Opacity100()
         {
-            Tool.SetOpacity((int)Tool.GetForegroundWindow(), 255);
+            Tool.SetOpacity(Tool.GetForegroundWindow(), 255);
         }
 
         public static void Opacity90()
         {
-            int Opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
+            int opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
             // This toggles. A window at 0 or 255 gets the target level, and any other level goes
             // back to 255. 0.9 × 256 = 230.4, which rounds to 230.
-            if (Opacity == 0 || Opacity == 255)
+            if (opacity == 0 || opacity == 255)
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), (byte)Math.Round(0.9 * 256));
+                Tool.SetOpacity(Tool.GetForegroundWindow(), (byte)Math.Round(0.9 * 256));
             }
             else
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), 255);
+                Tool.SetOpacity(Tool.GetForegroundWindow(), 255);
             }
         }
         public static void Opacity80()
         {
-            int Opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
-            if (Opacity == 0 || Opacity == 255)
+            int opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
+            if (opacity == 0 || opacity == 255)
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), (byte)Math.Round(0.8 * 256));
+                Tool.SetOpacity(Tool.GetForegroundWindow(), (byte)Math.Round(0.8 * 256));
             }
             else
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), 255);
+                Tool.SetOpacity(Tool.GetForegroundWindow(), 255);
             }
         }
         public static void Opacity70()
         {
-            int Opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
-            if (Opacity == 0 || Opacity == 255)
+            int opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
+            if (opacity == 0 || opacity == 255)
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), (byte)Math.Round(0.7 * 256));
+                Tool.SetOpacity(Tool.GetForegroundWindow(), (byte)Math.Round(0.7 * 256));
             }
             else
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), 255);
+                Tool.SetOpacity(Tool.GetForegroundWindow(), 255);
             }
         }
         public static void Opacity60()
         {
-            int Opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
-            if (Opacity == 0 || Opacity == 255)
+            int opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
+            if (opacity == 0 || opacity == 255)
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), (byte)Math.Round(0.6 * 256));
+                Tool.SetOpacity(Tool.GetForegroundWindow(), (byte)Math.Round(0.6 * 256));
             }
             else
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), 255);
+                Tool.SetOpacity(Tool.GetForegroundWindow(), 255);
             }
         }
         public static void Opacity50()
         {
-            int Opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
-            if (Opacity == 0 || Opacity == 255)
+            int opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
+            if (opacity == 0 || opacity == 255)
             {
                 // 0.5 × 256 = 128.
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), (byte)Math.Round(0.5 * 256));
+                Tool.SetOpacity(Tool.GetForegroundWindow(), (byte)Math.Round(0.5 * 256));
             }
             else
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), 255);
+                Tool.SetOpacity(Tool.GetForegroundWindow(), 255);
             }
         }
         public static void Opacity40()
         {
-            int Opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
-            if (Opacity == 0 || Opacity == 255)
+            int opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
+            if (opacity == 0 || opacity == 255)
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), (byte)Math.Round(0.4 * 256));
+                Tool.SetOpacity(Tool.GetForegroundWindow(), (byte)Math.Round(0.4 * 256));
             }
             else
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), 255);
+                Tool.SetOpacity(Tool.GetForegroundWindow(), 255);
             }
         }
         public static void Opacity30()
         {
-            int Opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
-            if (Opacity == 0 || Opacity == 255)
+            int opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
+            if (opacity == 0 || opacity == 255)
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), (byte)Math.Round(0.3 * 256));
+                Tool.SetOpacity(Tool.GetForegroundWindow(), (byte)Math.Round(0.3 * 256));
             }
             else
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), 255);
+                Tool.SetOpacity(Tool.GetForegroundWindow(), 255);
             }
         }
         public static void Opacity20()
         {
-            int Opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
-            if (Opacity == 0 || Opacity == 255)
+            int opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
+            if (opacity == 0 || opacity == 255)
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), (byte)Math.Round(0.2 * 256));
+                Tool.SetOpacity(Tool.GetForegroundWindow(), (byte)Math.Round(0.2 * 256));
             }
             else
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), 255);
+                Tool.SetOpacity(Tool.GetForegroundWindow(), 255);
             }
         }
         public static void Opacity10()
         {
-            int Opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
-            if (Opacity == 0 || Opacity == 255)
+            int opacity = Tool.GetOpacity(Tool.GetForegroundWindow());
+            if (opacity == 0 || opacity == 255)
             {
                 // 0.1 × 256 = 25.6, which rounds to 26.
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), (byte)Math.Round(0.1 * 256));
+                Tool.SetOpacity(Tool.GetForegroundWindow(), (byte)Math.Round(0.1 * 256));
             }
             else
             {
-                Tool.SetOpacity((int)Tool.GetForegroundWindow(), 255);
+                Tool.SetOpacity(Tool.GetForegroundWindow(), 255);
             }
         }
 
