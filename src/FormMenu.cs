@@ -32,15 +32,15 @@ namespace Grid
                 userMenu.EventItem += Parent_EventItem; userMenu.TabStop = false; userMenu.GotFocus += Parent_GotFocus;
                 this.FlowParent.Controls.Add(userMenu);
             }
-            KeyUp += FormMain_KeyUp; Load += FormMain_Load;
-            PanelSlide.MouseDown += SlideParent_MouseDown; PanelSlide.MouseMove += SlideParent_MouseMove; PanelSlide.MouseLeave += SlideParent_MouseLeave;
-            FlowParent.MouseWheel += PanelParent_MouseWheel; FlowParent.Resize += PanelParent_Resize;
+            KeyUp += Parent_KeyUp; Load += Parent_Load;
+            PanelSlide.MouseDown += PanelSlide_MouseDown; PanelSlide.MouseMove += PanelSlide_MouseMove; PanelSlide.MouseLeave += PanelSlide_MouseLeave;
+            FlowParent.MouseWheel += FlowParent_MouseWheel; FlowParent.Resize += FlowParent_Resize;
         }
         //滑块：尺寸
-        private void PanelParent_Resize(object sender, EventArgs e) { SlideSize(); SlideSite(); }
+        private void FlowParent_Resize(object sender, EventArgs e) { SlideSize(); SlideSite(); }
         private int GapMouse = 0;               //滑块：点击处到顶端距离
         //滑块：鼠标滚动
-        private void PanelParent_MouseWheel(object sender, MouseEventArgs e)
+        private void FlowParent_MouseWheel(object sender, MouseEventArgs e)
         {
             FlowParent.SuspendLayout();                 //暂停布局
 
@@ -58,13 +58,13 @@ namespace Grid
             if(key=="Mouse") SlideVisible();
         }
         //滑块：離开时消失
-        private void SlideParent_MouseLeave(object sender, EventArgs e) { SlideVisible(); }
+        private void PanelSlide_MouseLeave(object sender, EventArgs e) { SlideVisible(); }
         //滑块：拖动
-        private void SlideParent_MouseMove(object sender, MouseEventArgs e) { if (e.Button == MouseButtons.Left) { SlidePosition(); } }
+        private void PanelSlide_MouseMove(object sender, MouseEventArgs e) { if (e.Button == MouseButtons.Left) { SlidePosition(); } }
         /// <summary>
         /// Stores where inside the slider the press happened, for use while dragging.
         /// </summary>
-        private void SlideParent_MouseDown(object sender, MouseEventArgs e) { GapMouse = e.Y; }
+        private void PanelSlide_MouseDown(object sender, MouseEventArgs e) { GapMouse = e.Y; }
         //获得焦点：父控件背景色
         private void Parent_GotFocus(object sender, EventArgs e)
         {
@@ -80,7 +80,7 @@ namespace Grid
         }
         //键盘控制
         private bool TabState = false;
-        private void FormMain_KeyUp(object sender, KeyEventArgs e)
+        private void Parent_KeyUp(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.F10)
             {
@@ -95,7 +95,7 @@ namespace Grid
             }
         }
         //鼓起窗体
-        private void FormMain_Load(object sender, EventArgs e) { SlideSize(); }
+        private void Parent_Load(object sender, EventArgs e) { SlideSize(); }
         //滑块：可见_鼠标移出
         private void SlideVisible()
         {
@@ -182,7 +182,7 @@ namespace Grid
         {
             Console.WriteLine(e.KeyData);           //测试键盘上的所有键对应的虚拟码值
             // KeyData includes modifiers, so Shift+Tab or Ctrl+letter match no case.
-            switch ((Keys)e.KeyData)
+            switch (e.KeyData)
             {
                 case Keys.Escape: this.Hide(); break;               //ESC：隐藏
                 case Keys.Tab:

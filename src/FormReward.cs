@@ -62,10 +62,9 @@ namespace Grid
         /// </summary>
         protected override void WndProc(ref Message m)
         {
-            int iMessage = m.Msg;
-            if (iMessage != WM_WINDOWPOSCHANGING)
+            if (m.Msg != WM_WINDOWPOSCHANGING)
             {
-                if (iMessage == WM_NCPAINT)
+                if (m.Msg == WM_NCPAINT)
                 {
                     Tool.Shadow(this, 1);
                     return;

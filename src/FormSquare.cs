@@ -297,8 +297,7 @@ namespace Grid
 
         protected override void WndProc(ref Message m)
         {
-            int iMessage = m.Msg;
-            if (iMessage == WM_WINDOWPOSCHANGING)
+            if (m.Msg == WM_WINDOWPOSCHANGING)
             {
                 Tool.LimitMove(this, m, false, 1);
                 base.WndProc(ref m);
