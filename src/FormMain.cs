@@ -28,7 +28,7 @@ namespace Grid
         /// Delay in milliseconds after Tool.Copy, so the copied text is on the clipboard before Run
         /// reads it.
         /// </summary>
-        public const int Call = 100;
+        public const int CopyDelay = 100;
         private const int WS_EX_NOACTIVATE = 0x08000000;
         private const int SW_HIDE = 0;
         private const int SW_SHOWNORMAL = 1;
@@ -149,7 +149,7 @@ namespace Grid
         public static string Token = "Mouse+(support@mail.example)";
         public static string Code = "Mouse+";
         public static string Version = "2.0.3";
-        public static Boolean Flag = false;
+        public static Boolean FirstInstance = false;
         public static FormBar BarForm = new FormBar();
         public static Point _Point = new Point();
         public static Point LastPoint = new Point();
@@ -372,7 +372,7 @@ namespace Grid
             if (code.IndexOf("{剪切板}") >= 0)
             {
                 Tool.Copy();
-                Thread.Sleep(Call);
+                Thread.Sleep(CopyDelay);
             }
             string _Code = code.Replace("{剪切板}", "");
 
@@ -474,30 +474,30 @@ namespace Grid
             {
                 // These are the full screen bounds, taskbar included. At most one edge is snapped
                 // per call.
-                Rectangle WorkArea = Screen.FromPoint(Cursor.Position).Bounds;
+                Rectangle ScreenBounds = Screen.FromPoint(Cursor.Position).Bounds;
                 // On a 1080 px tall screen with a 422 px ring, Top becomes 1080-422-4 = 654. The
                 // inequality stops the form being moved again on every mouse move.
-                if (_Point.Y > WorkArea.Bottom - margin && Program.MainForm.Top != WorkArea.Bottom - Program.MainForm.Height - margin)
+                if (_Point.Y > ScreenBounds.Bottom - margin && Program.MainForm.Top != ScreenBounds.Bottom - Program.MainForm.Height - margin)
                 {
-                    Program.MainForm.Top = WorkArea.Bottom - Program.MainForm.Height - margin;
+                    Program.MainForm.Top = ScreenBounds.Bottom - Program.MainForm.Height - margin;
                     Seat();
                     return true;
                 }
-                if (_Point.Y <= WorkArea.Top + margin && Program.MainForm.Top != WorkArea.Top + margin)
+                if (_Point.Y <= ScreenBounds.Top + margin && Program.MainForm.Top != ScreenBounds.Top + margin)
                 {
-                    Program.MainForm.Top = WorkArea.Top + margin;
+                    Program.MainForm.Top = ScreenBounds.Top + margin;
                     Seat();
                     return true;
                 }
-                if (_Point.X <= WorkArea.Left + margin && Program.MainForm.Left != WorkArea.Left + margin)
+                if (_Point.X <= ScreenBounds.Left + margin && Program.MainForm.Left != ScreenBounds.Left + margin)
                 {
-                    Program.MainForm.Left = WorkArea.Left + margin;
+                    Program.MainForm.Left = ScreenBounds.Left + margin;
                     Seat();
                     return true;
                 }
-                if (_Point.X > WorkArea.Right - margin && Program.MainForm.Left != WorkArea.Right - Program.MainForm.Width - margin)
+                if (_Point.X > ScreenBounds.Right - margin && Program.MainForm.Left != ScreenBounds.Right - Program.MainForm.Width - margin)
                 {
-                    Program.MainForm.Left = WorkArea.Right - Program.MainForm.Width - margin;
+                    Program.MainForm.Left = ScreenBounds.Right - Program.MainForm.Width - margin;
                     Seat();
                     return true;
                 }

@@ -15,16 +15,16 @@ namespace Grid
         public static FormSquare SquareForm = new FormSquare();
 
         /// <summary>
-        /// Flag is true only in the first process to create the named mutex. The static field keeps
-        /// the mutex alive for the whole process.
+        /// FirstInstance is true only in the first process to create the named mutex. The static
+        /// field keeps the mutex alive for the whole process.
         /// </summary>
-        public static Mutex mutex = new Mutex(true, FormMain.Token, out FormMain.Flag);
+        public static Mutex mutex = new Mutex(true, FormMain.Token, out FormMain.FirstInstance);
 
         [STAThread]
         private static void Main(string[] args)
         {
             if (args.Contains("-s")) FormMain.StartState = true;
-            if (FormMain.Flag)
+            if (FormMain.FirstInstance)
             {
                 MainForm = new FormMain();
                 Application.AddMessageFilter(new MsgFilter());
