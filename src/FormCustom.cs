@@ -609,8 +609,8 @@ namespace Grid
                         // Disabled so the picture box takes no input itself. The click handlers
                         // sit on the panel.
                         pic.Enabled = false;
-                        // Tag holds the bitmap and Name holds the image name. ImagePanel_Click copies both
-                        // into ImageBox.
+                        // Tag holds the bitmap and Name holds the image name. ImagePanel_Click
+                        // copies both into ImageBox.
                         element.Tag = pic.Image;
                         element.Name = image.Name;
                         element.Controls.Add(pic);
